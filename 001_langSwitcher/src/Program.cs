@@ -11,10 +11,14 @@ namespace langSwitcher
         {
             //INITIALIZATION
             XmlDocument langs = new XmlDocument();
-            // When the file is absent the document stays empty, so no node is selected.
+            // When the file is absent there is nothing to switch, so nothing is written.
             if(System.IO.File.Exists(@"C:\IXVONO\Hot Folder Print Utility\Res\supported_langs.xml"))
             {
                 langs.Load(@"C:\IXVONO\Hot Folder Print Utility\Res\supported_langs.xml");
+            }
+            else
+            {
+                return;
             }
 
             //PROCESSING

@@ -1,0 +1,6 @@
+namespace TorteNia.Printers.Definitions
+{
+	public enum PrinterTypes
+	{
+	}
+}
