@@ -40,51 +40,50 @@ namespace langSwitcher
 
         static void convertToEnglish(XmlDocument langFile)
         {
-            langFile.CreateNavigator();
-            XmlNodeList lcNodes = langFile.SelectNodes("/supported_langs/lang/*");
+            XmlNodeList langFields = langFile.SelectNodes("/supported_langs/lang/*");
 
-            XmlNode engName = null;
+            XmlNode isoName = null;
             XmlNode isDefault = null;
             XmlNode isInstalled = null;
-            foreach (XmlNode langNode in lcNodes)
+            foreach (XmlNode langField in langFields)
             {
                 // Element names are matched as lower-cased substrings, so any name containing
                 // "default" counts.
-                if (langNode.Name.ToLower().Contains("default"))
+                if (langField.Name.ToLower().Contains("default"))
                 {
-                    isDefault = langNode;
+                    isDefault = langField;
                 }
-                if (langNode.Name.ToLower().Contains("langincluded"))
+                if (langField.Name.ToLower().Contains("langincluded"))
                 {
-                    isInstalled = langNode;
+                    isInstalled = langField;
                 }
-                if (langNode.Name.ToLower().Contains("iso_name"))
+                if (langField.Name.ToLower().Contains("iso_name"))
                 {
-                    engName = langNode;
+                    isoName = langField;
                 }
                 // The XPath result flattens the children of every lang element into one list in
                 // document order. A language is handled once its three fields have all been seen,
                 // so each lang element needs all three.
-                if (engName != null && isDefault != null && isInstalled != null)
+                if (isoName != null && isDefault != null && isInstalled != null)
                 {
                     // The ISO name and the flag text are matched as case-sensitive substrings. A
                     // flag that reads exactly "False" or "True" is rewritten, and other spellings
                     // are left alone.
-                    if (engName.InnerText.Contains("en-US") && isInstalled.InnerText.Contains("False"))
+                    if (isoName.InnerText.Contains("en-US") && isInstalled.InnerText.Contains("False"))
                     {
                         isInstalled.InnerText = "True";
                     }
-                    if (engName.InnerText.Contains("en-US") && isDefault.InnerText.Contains("False"))
+                    if (isoName.InnerText.Contains("en-US") && isDefault.InnerText.Contains("False"))
                     {
                         isDefault.InnerText = "True";
                     }
                     // Clearing every other default leaves en-US as the only default.
-                    if (!engName.InnerText.Contains("en-US") && isDefault.InnerText.Contains("True"))
+                    if (!isoName.InnerText.Contains("en-US") && isDefault.InnerText.Contains("True"))
                     {
                         isDefault.InnerText = "False";
                     }
                     // Reset so the next language's fields are not paired with this one's.
-                    engName = null;
+                    isoName = null;
                     isDefault = null;
                     isInstalled = null;
                 }
@@ -95,42 +94,41 @@ namespace langSwitcher
 
         static void convertToSpanish(XmlDocument langFile)
         {
-            langFile.CreateNavigator();
-            XmlNodeList lcNodes = langFile.SelectNodes("/supported_langs/lang/*");
+            XmlNodeList langFields = langFile.SelectNodes("/supported_langs/lang/*");
 
-            XmlNode engName = null;
+            XmlNode isoName = null;
             XmlNode isDefault = null;
             XmlNode isInstalled = null;
-            foreach (XmlNode langNode in lcNodes)
+            foreach (XmlNode langField in langFields)
             {
-                if (langNode.Name.ToLower().Contains("default"))
+                if (langField.Name.ToLower().Contains("default"))
                 {
-                    isDefault = langNode;
+                    isDefault = langField;
                 }
-                if (langNode.Name.ToLower().Contains("langincluded"))
+                if (langField.Name.ToLower().Contains("langincluded"))
                 {
-                    isInstalled = langNode;
+                    isInstalled = langField;
                 }
-                if (langNode.Name.ToLower().Contains("iso_name"))
+                if (langField.Name.ToLower().Contains("iso_name"))
                 {
-                    engName = langNode;
+                    isoName = langField;
                 }
-                if (engName != null && isDefault != null && isInstalled != null)
+                if (isoName != null && isDefault != null && isInstalled != null)
                 {
-                    if (engName.InnerText.Contains("es-ES") && isInstalled.InnerText.Contains("False"))
+                    if (isoName.InnerText.Contains("es-ES") && isInstalled.InnerText.Contains("False"))
                     {
                         isInstalled.InnerText = "True";
                     }
-                    if (engName.InnerText.Contains("es-ES") && isDefault.InnerText.Contains("False"))
+                    if (isoName.InnerText.Contains("es-ES") && isDefault.InnerText.Contains("False"))
                     {
                         isDefault.InnerText = "True";
                     }
                     // Leaves es-ES as the only default.
-                    if (!engName.InnerText.Contains("es-ES") && isDefault.InnerText.Contains("True"))
+                    if (!isoName.InnerText.Contains("es-ES") && isDefault.InnerText.Contains("True"))
                     {
                         isDefault.InnerText = "False";
                     }
-                    engName = null;
+                    isoName = null;
                     isDefault = null;
                     isInstalled = null;
                 }
